@@ -801,8 +801,8 @@ namespace SpeechStudio
             bool bCancel=false;
             try
             {
-                // The search always starts at the root of drive C.
-                string Dir="C:\\";
+                // The search starts at the folder that SearchRoot in the .config names, C:\ by default.
+                string Dir=System.Configuration.ConfigurationManager.AppSettings["SearchRoot"] ?? "C:\\";
                 GetFiles(Dir,SearchPattern);
             }
             catch (Exception ex)

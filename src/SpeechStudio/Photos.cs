@@ -62,7 +62,7 @@ namespace SpeechStudio
 
 		private System.Windows.Forms.ListBox listBox;
 		private GroupPanel groupPanel;
-		private string startUpPath = Application.StartupPath + "\\";
+		private string startUpPath = Application.StartupPath + Path.DirectorySeparatorChar;
 		private System.Windows.Forms.MenuItem menuVoiceCommands;
 		private string selectedImageFile = "";
 
@@ -444,7 +444,7 @@ namespace SpeechStudio
 			string slectedFolderName = groupPanel.TabPages[selectedFolderIndex].Text;
 			// The dataset holds only the current folder's rows, because LoadListBox clears it
 			// before reading, so the whole set is written to that folder's file.
-			imageDataset.WriteXml(startUpPath + "Folders\\" + slectedFolderName + "\\imagedata.xml");
+			imageDataset.WriteXml(startUpPath + "Folders/" + slectedFolderName + "/imagedata.xml");
 			
 			listBox.Items.Add(imageName);
 			if(speechEnabled)
@@ -677,7 +677,7 @@ namespace SpeechStudio
 						//remove image from selected folder xml file
 						index = groupPanel.SelectedIndex;
 						selectedGroupPanelName = groupPanel.TabPages[index].Text;
-						imageDataset.WriteXml(startUpPath + "Folders\\" + selectedGroupPanelName + "\\imagedata.xml");
+						imageDataset.WriteXml(startUpPath + "Folders/" + selectedGroupPanelName + "/imagedata.xml");
 						
 						listBox.Refresh();
 						pictureBox.Image = null;
@@ -778,7 +778,7 @@ namespace SpeechStudio
 					string folderString = "";
 					// Keeps the last path segment: a path ending in "\Folders\trips" gives
 					// "trips".
-					foreach(string folder in dir.Split('\\'))
+					foreach(string folder in dir.Split(Path.DirectorySeparatorChar))
 					{
 						folderString = folder;
 					}
@@ -900,7 +900,7 @@ namespace SpeechStudio
 
 				int selectedFolderIndex = groupPanel.SelectedIndex;
 				string slectedFolderName = groupPanel.TabPages[selectedFolderIndex].Text;
-				imageDataset.WriteXml("Folders\\" + slectedFolderName + "\\imagedata.xml");
+				imageDataset.WriteXml("Folders/" + slectedFolderName + "/imagedata.xml");
 			}
 			catch(Exception)
 			{
@@ -918,7 +918,7 @@ namespace SpeechStudio
 				string folderName = "";
 				// Same last-segment rule as the grammar builder, so tab names match spoken folder
 				// names.
-				foreach(string firstStep in dir.Split('\\'))
+				foreach(string firstStep in dir.Split(Path.DirectorySeparatorChar))
 				{
 					folderName = firstStep;
 				}
@@ -947,9 +947,9 @@ namespace SpeechStudio
 			// Clears first so the new folder's rows do not merge with the previous folder's.
 			imageDataset.Clear();
 			listBox.Items.Clear();
-			if(File.Exists(startUpPath + "Folders\\" + folderName + "\\imagedata.xml"))
+			if(File.Exists(startUpPath + "Folders/" + folderName + "/imagedata.xml"))
 			{
-				imageDataset.ReadXml(startUpPath + "Folders\\" + folderName + "\\imagedata.xml");
+				imageDataset.ReadXml(startUpPath + "Folders/" + folderName + "/imagedata.xml");
 				ReadImageDataFromXML();
 			}
 		}
@@ -966,13 +966,13 @@ namespace SpeechStudio
 				return;
 			}
 			
-			if(Directory.Exists("Folders\\" + newFolderName))
+			if(Directory.Exists("Folders/" + newFolderName))
 			{
 				return;
 			}
 			
 			// Folder and tab names are lowercased to match the lowercased spoken text.
-			Directory.CreateDirectory("Folders\\" + newFolderName.Trim().ToLower());
+			Directory.CreateDirectory("Folders/" + newFolderName.Trim().ToLower());
 			groupPanel.TabPages.Add(new Samar.GroupPanel.TabPage(newFolderName.ToLower()));
 			groupPanel.TabPages[newFolderName.ToLower()].AddControl(listBox);
 			int i = groupPanel.TabPages[newFolderName.ToLower()].TabIndex;
@@ -1000,12 +1000,12 @@ namespace SpeechStudio
 				folderToDelete = groupPanel.TabPages[i].Text;
 				folderToDelete = folderToDelete.Trim();
 
-				if(Directory.Exists("Folders\\" + folderToDelete))
+				if(Directory.Exists("Folders/" + folderToDelete))
 				{ 
 					Directory.GetCurrentDirectory();
 					try
 					{
-						Directory.Delete("Folders\\" + folderToDelete, true);
+						Directory.Delete("Folders/" + folderToDelete, true);
 						// With only one tab left, all tabs are cleared and no other folder is
 						// loaded.
 						if(groupPanel.TabPages.Count > 1)
@@ -1044,9 +1044,9 @@ namespace SpeechStudio
 				// Expects "<name> folder" from deleteSpokenFolder and drops the seven-character "
 				// folder" suffix, e.g. "trips folder" gives "trips".
 				folderToDelete = folderName.Substring(0, folderName.Length-7);
-				if(Directory.Exists("Folders\\" + folderToDelete))
+				if(Directory.Exists("Folders/" + folderToDelete))
 				{
-					Directory.Delete("Folders\\" + folderToDelete, true);
+					Directory.Delete("Folders/" + folderToDelete, true);
 
 					if(groupPanel.TabPages.Count > 1)
 					{
@@ -1189,7 +1189,7 @@ namespace SpeechStudio
 			try
 			{
 				string selectedFolderName = groupPanel.TabPages[selectedIndex].Text;
-				if(Directory.Exists("Folders\\" + selectedFolderName))
+				if(Directory.Exists("Folders/" + selectedFolderName))
 				{
 					groupPanel.TabPages[selectedFolderName].AddControl(listBox);
 					LoadListBox(selectedFolderName);
@@ -1254,7 +1254,7 @@ namespace SpeechStudio
 						byte[] buffer = new byte[0x1000];
 						int sel = groupPanel.SelectedIndex;
 						String selectedTabPage = groupPanel.TabPages[sel].Text;
-						String fileNameWithFolder = "Folders\\\\" + selectedTabPage + "\\" + fileName;
+						String fileNameWithFolder = "Folders/" + selectedTabPage + "/" + fileName;
 
 						// An existing file is reused rather than downloaded again. Adding its row
 						// again with the same name throws on the key, and the catch skips the rest
@@ -1286,7 +1286,7 @@ namespace SpeechStudio
 						dataRow["ImageDescription"] = "";
 						dataTable.Rows.Add(dataRow);
 						
-						imageDataset.WriteXml(startUpPath + "Folders\\" + selectedTabPage + "\\imagedata.xml");
+						imageDataset.WriteXml(startUpPath + "Folders/" + selectedTabPage + "/imagedata.xml");
 						
 						listBox.Items.Add(imageName);
 						if(speechEnabled)
