@@ -80,7 +80,7 @@ namespace SpeechLib
 	public class SpSharedRecoContext
 	{
 		private static ArrayList contexts = new ArrayList();
-		private SynchronizationContext thread;
+		private System.Windows.Forms.Control thread;
 		private ArrayList grammars = new ArrayList();
 
 		public event _ISpeechRecoContextEvents_HypothesisEventHandler Hypothesis;
@@ -89,8 +89,13 @@ namespace SpeechLib
 		public SpSharedRecoContext()
 		{
 			State = SpeechRecoContextState.SRCS_Enabled;
-			// Events are raised on the thread that created the context, a form's UI thread.
-			thread = SynchronizationContext.Current;
+			// Events are raised on the thread that created the context, a form's UI thread, through
+			// a window of that thread's own.
+			if(SynchronizationContext.Current != null)
+			{
+				thread = new System.Windows.Forms.Control();
+				thread.CreateControl();
+			}
 			lock(contexts) contexts.Add(this);
 			Microphone.Start();
 		}
@@ -131,19 +136,19 @@ namespace SpeechLib
 			if(text == null) return;
 
 			Result result = new Result(text);
-			SendOrPostCallback raise = delegate
+			System.Windows.Forms.MethodInvoker raise = delegate
 			{
 				if(Hypothesis != null) Hypothesis(1, 0, result);
 				if(Recognition != null) Recognition(1, 0, SpeechRecognitionType.SRTStandard, result);
 			};
 			if(thread == null)
 			{
-				raise(null);
+				raise();
 				return;
 			}
 			try
 			{
-				thread.Post(raise, null);
+				thread.BeginInvoke(raise);
 			}
 			catch(Exception)
 			{

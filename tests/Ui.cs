@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Threading;
@@ -23,14 +24,18 @@ namespace SpeechStudio.Tests
 		{
 			Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
 			Console.SetOut(TextWriter.Synchronized(output));
+			bool idle = false;
+			Form[] before = Application.OpenForms.Cast<Form>().ToArray();
 			thread = new Thread(() => Program.Main(new string[] { window }));
+			// The window's thread is idle only once its Load handler has run and it is shown.
+			EventHandler onIdle = (sender, e) => { if(Thread.CurrentThread == thread) idle = true; };
+			Application.Idle += onIdle;
 			thread.SetApartmentState(ApartmentState.STA);
 			thread.IsBackground = true;
 			thread.Start();
-			Form = (Form)WaitFor(() => Find(window));
-			WaitFor(() => Form.IsHandleCreated);
-			// The window's thread answers only once its Load handler has run.
-			Do(() => { });
+			WaitFor(() => idle);
+			Application.Idle -= onIdle;
+			Form = (Form)WaitFor(() => Application.OpenForms.Cast<Form>().LastOrDefault(form => form.Name == window && !before.Contains(form)));
 		}
 
 		/// <summary>What the characters said so far.</summary>

@@ -922,6 +922,8 @@ namespace SpeechStudio
         private void SearchNowButton_Click(object sender, System.EventArgs e)
         {
             SearchNowButton.Enabled=false;
+            // The count starts again with each search.
+            i=0;
             listView1.Items.Clear();
             FileContentsRichTextBox.Text="";
             SearchPattern=FileNameTextBox.Text.Trim();
