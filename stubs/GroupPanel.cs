@@ -14,11 +14,12 @@ namespace Samar.GroupPanel
 			Text = text;
 		}
 
-		/// <summary>Moves a control onto this page.</summary>
+		/// <summary>Moves a control onto this page, where it shows.</summary>
 		public void AddControl(Control control)
 		{
 			control.Parent = this;
 			control.Dock = DockStyle.Fill;
+			control.Visible = true;
 		}
 	}
 

@@ -144,7 +144,7 @@ namespace SpeechStudio.Tests
 			using(Ui ui = new Ui("FileSearch"))
 			{
 				ui.Begin(() => Ui.Call(ui.Form, "linkRecord_Click", null, null));
-				RecordedMessages dialog = (RecordedMessages)Ui.WaitFor(() => Ui.Find("RecordedMessages"));
+				RecordedMessages dialog = (RecordedMessages)Ui.Dialog("RecordedMessages");
 				dialog.Invoke((MethodInvoker)delegate
 				{
 					Ui.Get<RecordDataset>(dialog, "records").Tables["Recording"].Rows.Add("Show My Notes", Path.Combine(folder, "notes.txt"), "");
@@ -164,8 +164,8 @@ namespace SpeechStudio.Tests
 			using(Ui ui = new Ui("FileSearch"))
 			{
 				Microphone.Hear("Open  voice commands");
-				Form dialog = (Form)Ui.WaitFor(() => Ui.Find("ShowVoiceCommands"));
-				dialog.Invoke((MethodInvoker)dialog.Close);
+				Form dialog = Ui.Dialog("ShowVoiceCommands");
+				Ui.CloseDialog(dialog);
 				Ui.WaitFor(() => ui.On(() => Ui.Find("ShowVoiceCommands") == null));
 
 				Microphone.Hear("Open the pod bay doors");
@@ -181,10 +181,10 @@ namespace SpeechStudio.Tests
 			using(Ui ui = new Ui("FileSearch"))
 			{
 				ui.Begin(() => Ui.Call(ui.Form, "linkViewCommands_LinkClicked", null, null));
-				ShowVoiceCommands dialog = (ShowVoiceCommands)Ui.WaitFor(() => Ui.Find("ShowVoiceCommands"));
+				ShowVoiceCommands dialog = (ShowVoiceCommands)Ui.Dialog("ShowVoiceCommands");
 				ListBox list = Ui.Get<ListBox>(dialog, "listCommands");
 				Assert.Contains("Read File", (string[])dialog.Invoke((Func<string[]>)(() => list.Items.Cast<string>().ToArray())));
-				dialog.Invoke((MethodInvoker)dialog.Close);
+				Ui.CloseDialog(dialog);
 			}
 		}
 

@@ -20,22 +20,38 @@ namespace SpeechStudio.Tests
 		private Thread thread;
 		private StringWriter output = new StringWriter();
 
-		public Ui(string window)
+		/// <summary>Starts the window in the folder given, the test's own by default.</summary>
+		public Ui(string window, string folder = null)
 		{
-			Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+			Environment.CurrentDirectory = folder ?? AppDomain.CurrentDomain.BaseDirectory;
 			Console.SetOut(TextWriter.Synchronized(output));
 			bool idle = false;
+			Exception failed = null;
 			Form[] before = Application.OpenForms.Cast<Form>().ToArray();
-			thread = new Thread(() => Program.Main(new string[] { window }));
+			thread = new Thread(() =>
+			{
+				Application.ThreadException += (sender, e) => failed = e.Exception;
+				try { Program.Main(new string[] { window }); }
+				catch(Exception e) { failed = e; }
+				if(failed == null) failed = new Exception("Main returned");
+			});
 			// The window's thread is idle only once its Load handler has run and it is shown.
-			EventHandler onIdle = (sender, e) => { if(Thread.CurrentThread == thread) idle = true; };
+			// Showing a window pumps messages too, before and during its Load handler; idle counts
+			// only in the message loop that Application.Run runs.
+			EventHandler onIdle = (sender, e) =>
+			{
+				if(Thread.CurrentThread != thread) return;
+				string[] showing = { "SetVisibleCore", "CreateHandle", "CreateControl", "OnLoad", "ShowDialog" };
+				idle = !new System.Diagnostics.StackTrace().GetFrames().Any(f => showing.Contains(f.GetMethod().Name));
+			};
 			Application.Idle += onIdle;
 			thread.SetApartmentState(ApartmentState.STA);
 			thread.IsBackground = true;
 			thread.Start();
-			WaitFor(() => idle);
+			WaitFor(() => idle || failed != null, 30);
 			Application.Idle -= onIdle;
-			Form = (Form)WaitFor(() => Application.OpenForms.Cast<Form>().LastOrDefault(form => form.Name == window && !before.Contains(form)));
+			if(failed != null) throw new Exception(window + " failed", failed);
+			Form = (Form)WaitFor(() => failed != null ? throw new Exception(window + " failed", failed) : Application.OpenForms.Cast<Form>().LastOrDefault(form => form.Name == window && !before.Contains(form)));
 		}
 
 		/// <summary>What the characters said so far.</summary>
@@ -50,6 +66,25 @@ namespace SpeechStudio.Tests
 			return null;
 		}
 
+		/// <summary>A dialog, once it is shown and its modal loop runs.</summary>
+		public static Form Dialog(string name)
+		{
+			Form dialog = (Form)WaitFor(() => { Form found = Find(name); return found != null && found.Visible ? found : null; });
+			Thread.Sleep(500);
+			return dialog;
+		}
+
+		/// <summary>Closes a dialog as its Close button does.</summary>
+		public static void CloseDialog(Form dialog)
+		{
+			for(int tries = 0; tries < 5 && Find(dialog.Name) == dialog; tries++)
+			{
+				dialog.Invoke((MethodInvoker)delegate { dialog.DialogResult = DialogResult.Cancel; });
+				try { WaitFor(() => Find(dialog.Name) != dialog, 2); }
+				catch(TimeoutException) { }
+			}
+		}
+
 		public static object WaitFor(Func<object> found, int seconds = 20)
 		{
 			DateTime until = DateTime.Now.AddSeconds(seconds);
@@ -59,7 +94,7 @@ namespace SpeechStudio.Tests
 				if(value != null && !false.Equals(value)) return value;
 				Thread.Sleep(50);
 			}
-			throw new TimeoutException("Waited in vain");
+			throw new TimeoutException("Waited in vain; open: " + string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.Name + (f.Visible ? "" : " (hidden)"))));
 		}
 
 		public void WaitSaid(string text, int seconds = 20)
@@ -133,7 +168,7 @@ namespace SpeechStudio.Tests
 			});
 			dialog.Invoke((MethodInvoker)delegate
 			{
-				ComboBox name = (ComboBox)FindControl(dialog, c => c is ComboBox && c.Name == "fileNameComboBox");
+				ComboBox name = (ComboBox)FindControl(dialog, c => c is ComboBox && ((ComboBox)c).DropDownStyle == ComboBoxStyle.DropDown);
 				name.Text = file;
 				Button open = (Button)FindControl(dialog, c => c is Button && c.Text.Replace("&", "") == "Open");
 				open.PerformClick();
