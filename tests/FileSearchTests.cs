@@ -207,5 +207,57 @@ namespace SpeechStudio.Tests
 				Ui.WaitFor(() => ui.Form.IsDisposed);
 			}
 		}
+	
+
+		[Fact]
+		public void ARecordedWebsiteIsBrowsedBeforeItsFileNameIsTakenAsAPattern()
+		{
+			string folder = Files.Make("SearchRoot");
+			string recorded = File.ReadAllText("Recording.xml");
+			RecordDataset records = new RecordDataset();
+			records.Tables["Recording"].Rows.Add("Look Up", "*.html", "website");
+			records.Tables["Recording"].Rows.Add("Find Pages", "*.html", "");
+			records.WriteXml("Recording.xml");
+			try
+			{
+				using(Ui ui = new Ui("FileSearch"))
+				{
+					AxSHDocVw.AxWebBrowser browser = ui.Get<AxSHDocVw.AxWebBrowser>("axWebBrowser");
+					Microphone.Hear("look up");
+					Ui.WaitFor(() => ui.On(() => browser.LocationURL == "*.html"));
+					Assert.Empty(Listed(ui));
+
+					Microphone.Hear("find pages");
+					Ui.WaitFor(() => Listed(ui).Length == 1);
+					Assert.Equal("page.html", Listed(ui)[0]);
+				}
+			}
+			finally
+			{
+				File.WriteAllText("Recording.xml", recorded);
+			}
+		}
+
+		[Fact]
+		public void PatternsAreSplitOnCommasAndTrimmed()
+		{
+			string folder = Files.Make("SplitFiles");
+			using(Ui ui = new Ui("FileSearch"))
+			{
+				ui.Do(() => ((FileSearch)ui.Form).GetFiles(folder, " *.html ,*.wav,"));
+				Assert.Equal(new[] { "page.html", "sound.wav" }, Listed(ui));
+			}
+		}
+
+		[Fact]
+		public void ToTextTurnsBreaksAndCellsIntoWhiteSpaceAndDropsOtherTags()
+		{
+			using(FileSearch form = new FileSearch())
+			{
+				Assert.Equal("Hi\nthere\n", form.ToText("<p>Hi<br>there</p>"));
+				Assert.Equal("a\tb \n", form.ToText("<td>a</td><td>b</td></tr>"));
+				Assert.Equal("x  y", form.ToText("<span class=\"c\">x</span>  <i>y</i>"));
+			}
+		}
 	}
 }

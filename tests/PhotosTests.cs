@@ -189,5 +189,38 @@ namespace SpeechStudio.Tests
 				Ui.WaitFor(() => ui.Form.IsDisposed);
 			}
 		}
+	
+
+		[Fact]
+		public void DownloadSavesShowsAndListsTheFoundPictures()
+		{
+			string pictures = Pictures();
+			WebServer.Server server = new WebServer.Server(0, pictures);
+			server.Start();
+			System.Net.WebRequest.DefaultWebProxy = new System.Net.WebProxy("http://127.0.0.1:" + server.Port);
+			try
+			{
+				using(Ui ui = Open())
+				{
+					CreateFolder(ui, "found");
+					ui.Do(() => ui.Get<TextBox>("searchText").Text = "zebra");
+					ui.Call("buttonStart_Click", null, EventArgs.Empty);
+					Ui.Get<System.Threading.Thread>(ui.Form, "DownloadThread").Join(20000);
+					Assert.Empty(Images(ui));
+
+					ui.Do(() => ui.Get<TextBox>("searchText").Text = "cat");
+					ui.Call("buttonStart_Click", null, EventArgs.Empty);
+					Ui.WaitFor(() => Images(ui).Length == 1);
+					ui.Call("buttonStop_Click", null, EventArgs.Empty);
+					Assert.Equal(new[] { "cat" }, Images(ui));
+					Assert.True(File.Exists("Folders/found/cat.jpg"));
+					Assert.NotNull(ui.On(() => ui.Get<PictureBox>("pictureBox").Image));
+				}
+			}
+			finally
+			{
+				server.Stop();
+			}
+		}
 	}
 }
