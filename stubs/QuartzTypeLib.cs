@@ -1,5 +1,6 @@
 // Stand-in for DirectShow's filter graph (QuartzTypeLib), a renderer that is not on this machine.
-// It accepts a clip whose length it can read (a WAV from its header, an AVI from its main header),
+// It accepts a clip whose length it can read (a WAV from its header, an AVI from its main header,
+// an MPEG program stream from its pack headers' clock, a QuickTime movie from its movie header),
 // keeps the clip's state and position as it plays, shows a blank picture for video, and at the end
 // queues EC_COMPLETE and delivers the notify message to the window given to SetNotifyWindow.
 using System;
@@ -93,16 +94,61 @@ namespace QuartzTypeLib
 				duration = microSecPerFrame * totalFrames / 1000000.0;
 				hasVideo = true;
 			}
+			else if(data.Length >= 14 && data[0] == 0 && data[1] == 0 && data[2] == 1 && data[3] == 0xBA)
+			{
+				// An MPEG program stream: its length runs from the first pack's clock to the last's.
+				int last = data.Length - 4;
+				while(last > 0 && !(data[last] == 0 && data[last + 1] == 0 && data[last + 2] == 1 && data[last + 3] == 0xBA)) last--;
+				duration = (Clock(data, last) - Clock(data, 0)) / 90000.0;
+				hasVideo = false;
+				for(int i = 0; i + 3 < data.Length && !hasVideo; i++)
+					hasVideo = data[i] == 0 && data[i + 1] == 0 && data[i + 2] == 1 && (data[i + 3] & 0xF0) == 0xE0;
+			}
 			else
 			{
-				throw new COMException("Cannot render the file", unchecked((int)0x80040265));
+				// A QuickTime movie: its top-level atoms lead to the movie atom, which holds the
+				// movie header (time scale and duration) and, for video, a video media header.
+				int moov = -1;
+				for(long at = 0; at + 8 <= data.Length && moov < 0; )
+				{
+					long size = BigEndian(data, (int)at, 4);
+					if(size == 1 && at + 16 <= data.Length) size = BigEndian(data, (int)at + 8, 8);
+					if(size == 0) size = data.Length - at;
+					if(size < 8) break;
+					if(Encoding.ASCII.GetString(data, (int)at + 4, 4) == "moov") moov = (int)at;
+					at += size;
+				}
+				int mvhd = moov < 0 ? -1 : IndexOf(data, "mvhd", moov);
+				if(mvhd < 0 || mvhd + 36 > data.Length) throw new COMException("Cannot render the file", unchecked((int)0x80040265));
+				bool version1 = data[mvhd + 4] == 1;
+				long timeScale = BigEndian(data, mvhd + (version1 ? 24 : 16), 4);
+				if(timeScale == 0) throw new COMException("Cannot render the file", unchecked((int)0x80040265));
+				duration = (double)BigEndian(data, mvhd + (version1 ? 28 : 20), version1 ? 8 : 4) / timeScale;
+				hasVideo = IndexOf(data, "vmhd", moov) >= 0;
 			}
 		}
 
-		private static int IndexOf(byte[] data, string text)
+		/// <summary>The 90 kHz system clock of the pack header at the index: MPEG-2 packs start
+		/// with the bits 01, MPEG-1 packs with 0010.</summary>
+		private static long Clock(byte[] data, int at)
+		{
+			long b4 = data[at + 4], b5 = data[at + 5], b6 = data[at + 6], b7 = data[at + 7], b8 = data[at + 8];
+			if((b4 & 0xC0) == 0x40)
+				return ((b4 & 0x38) << 27) | ((b4 & 0x03) << 28) | (b5 << 20) | ((b6 & 0xF8) << 12) | ((b6 & 0x03) << 13) | (b7 << 5) | (b8 >> 3);
+			return ((b4 & 0x0E) << 29) | (b5 << 22) | ((b6 & 0xFE) << 14) | (b7 << 7) | (b8 >> 1);
+		}
+
+		private static long BigEndian(byte[] data, int at, int bytes)
+		{
+			long value = 0;
+			for(int i = 0; i < bytes; i++) value = (value << 8) | data[at + i];
+			return value;
+		}
+
+		private static int IndexOf(byte[] data, string text, int from = 0)
 		{
 			byte[] find = Encoding.ASCII.GetBytes(text);
-			for(int i = 0; i + find.Length <= data.Length; i++)
+			for(int i = from; i + find.Length <= data.Length; i++)
 			{
 				int j = 0;
 				while(j < find.Length && data[i + j] == find[j]) j++;

@@ -52,6 +52,8 @@ namespace SpeechStudio.Tests
 				ui.WaitSaid("Merlin plays Wave");
 				SpeechLib.Microphone.Hear("stop");
 				ui.WaitSaid("Merlin stops\n");
+				SpeechLib.Microphone.Hear("wave");
+				Ui.WaitFor(() => System.Text.RegularExpressions.Regex.Matches(ui.Said, "plays Wave").Count == 2);
 
 				ui.Begin(() => Ui.Call(ui.Form, "buttonLoad_Click", null, EventArgs.Empty));
 				ui.AnswerFileDialog(robot);
@@ -59,7 +61,7 @@ namespace SpeechStudio.Tests
 				SpeechLib.Microphone.Hear("Wave");
 				SpeechLib.Microphone.Hear("Spin");
 				ui.WaitSaid("Robot plays Spin");
-				Assert.Single(System.Text.RegularExpressions.Regex.Matches(ui.Said, "plays Wave"));
+				Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(ui.Said, "plays Wave").Count);
 			}
 		}
 	}

@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -35,8 +36,12 @@ namespace SpeechStudio.Tests
 				Assert.Equal("(2)", ui.On(() => ui.Get<Label>("fileCount").Text));
 
 				Search(ui, "");
-				Assert.Equal(6, Listed(ui).Length);
-				Assert.Equal("(6)", ui.On(() => ui.Get<Label>("fileCount").Text));
+				Assert.Equal(8, Listed(ui).Length);
+				Assert.Equal("(8)", ui.On(() => ui.Get<Label>("fileCount").Text));
+
+				Search(ui, "*.zzz");
+				Assert.Empty(Listed(ui));
+				Assert.Equal("", ui.On(() => ui.Get<Label>("fileCount").Text));
 			}
 		}
 
@@ -86,6 +91,13 @@ namespace SpeechStudio.Tests
 				Ui.WaitFor(() => ui.On(() => state.Text == "Stopped"), 5);
 				Assert.Equal("00:00:00", ui.On(() => ui.Get<StatusBarPanel>("statusBarPanel3").Text));
 				Assert.True(ui.On(() => ui.Get<ToolBarButton>("toolBarButton1").Enabled));
+
+				ui.Call("openSelectedFile", Path.Combine(folder, "clip.mpg"));
+				Assert.Equal("00:00:03", ui.On(() => length.Text));
+				Assert.Equal("Running", ui.On(() => state.Text));
+				ui.Call("openSelectedFile", Path.Combine(folder, "clip.mov"));
+				Assert.Equal("00:00:04", ui.On(() => length.Text));
+				Assert.NotEmpty(ui.On(() => ui.Get<PictureBox>("directPanel").Controls.Cast<Control>()));
 			}
 		}
 
@@ -133,6 +145,7 @@ namespace SpeechStudio.Tests
 				AxSHDocVw.AxWebBrowser browser = ui.Get<AxSHDocVw.AxWebBrowser>("axWebBrowser");
 				Assert.Equal("Page title\nSome bold words", ui.On(() => browser.PageText));
 				Assert.True(ui.On(() => browser.Visible));
+				Assert.False(ui.On(() => ui.Get<PictureBox>("directPanel").Visible));
 			}
 		}
 
@@ -147,10 +160,18 @@ namespace SpeechStudio.Tests
 				RecordedMessages dialog = (RecordedMessages)Ui.Dialog("RecordedMessages");
 				dialog.Invoke((MethodInvoker)delegate
 				{
-					Ui.Get<RecordDataset>(dialog, "records").Tables["Recording"].Rows.Add("Show My Notes", Path.Combine(folder, "notes.txt"), "");
+					foreach(string[] command in new[] { new[] { "Show My Notes", Path.Combine(folder, "notes.txt") }, new[] { "Find Texts", "*.txt" } })
+					{
+						Ui.Get<TextBox>(dialog, "textName").Text = command[0];
+						Ui.Get<TextBox>(dialog, "textFileName").Text = command[1];
+						Ui.Get<Button>(dialog, "buttonAdd").PerformClick();
+					}
 					Ui.Get<Button>(dialog, "buttonSave").PerformClick();
 				});
 				Ui.WaitFor(() => ui.On(() => ui.Get<LinkLabel>("linkRecord").Enabled));
+				RecordDataset saved = new RecordDataset();
+				saved.ReadXml("Recording.xml");
+				Assert.Equal(new[] { "Show My Notes", "Find Texts" }, saved.Tables["Recording"].Rows.Cast<DataRow>().Select(row => row["Name"]));
 
 				Microphone.Hear("show my notes");
 				Ui.WaitFor(() => ui.On(() => ui.Get<RichTextBox>("FileContentsRichTextBox").Text.StartsWith("First line")));
@@ -255,6 +276,7 @@ namespace SpeechStudio.Tests
 			using(FileSearch form = new FileSearch())
 			{
 				Assert.Equal("Hi\nthere\n", form.ToText("<p>Hi<br>there</p>"));
+				Assert.Equal("Fish & Chips <b>\"\n", form.ToText("<p>Fish &amp; Chips&nbsp;&lt;b&gt;&quot;</p>"));
 				Assert.Equal("a\tb \n", form.ToText("<td>a</td><td>b</td></tr>"));
 				Assert.Equal("x  y", form.ToText("<span class=\"c\">x</span>  <i>y</i>"));
 			}

@@ -208,11 +208,12 @@ namespace SpeechStudio.Tests
 					Ui.Get<System.Threading.Thread>(ui.Form, "DownloadThread").Join(20000);
 					Assert.Empty(Images(ui));
 
+					for(int i = 1; i <= 21; i++) File.Copy(Path.Combine(pictures, "cat.jpg"), Path.Combine(pictures, "cat" + i + ".jpg"), true);
 					ui.Do(() => ui.Get<TextBox>("searchText").Text = "cat");
 					ui.Call("buttonStart_Click", null, EventArgs.Empty);
-					Ui.WaitFor(() => Images(ui).Length == 1);
+					Ui.WaitFor(() => Images(ui).Length == 22, 60);
 					ui.Call("buttonStop_Click", null, EventArgs.Empty);
-					Assert.Equal(new[] { "cat" }, Images(ui));
+					Assert.Contains("cat21", Images(ui));
 					Assert.True(File.Exists("Folders/found/cat.jpg"));
 					Assert.NotNull(ui.On(() => ui.Get<PictureBox>("pictureBox").Image));
 				}

@@ -27,10 +27,10 @@ namespace SpeechStudio.Tests
 		{
 			using(Ui ui = new Ui("EnglishToFrench"))
 			{
-				ui.Do(() => ui.Get<RichTextBox>("richTextBoxEnglish").Text = "Good morning my friend");
+				ui.Do(() => ui.Get<RichTextBox>("richTextBoxEnglish").Text = "Very good morning today");
 				ui.Call("buttonSpeak_Click", null, EventArgs.Empty);
-				Assert.Equal("bon matin mon ami", ui.On(() => ui.Get<RichTextBox>("richTextBoxFrench").Text));
-				Assert.Contains("Merlin: bon matin mon ami", ui.Said);
+				Assert.Equal("très bon matin aujourd'hui", ui.On(() => ui.Get<RichTextBox>("richTextBoxFrench").Text));
+				Assert.Contains("Merlin: très bon matin aujourd'hui", ui.Said);
 			}
 			using(Ui ui = new Ui("EnglishToGerman"))
 			{

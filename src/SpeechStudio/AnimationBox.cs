@@ -354,6 +354,8 @@ namespace SpeechStudio
 					if (spokenText.Text.Equals(anim))
 					{ 
 						int i = listBox1.FindString(anim.Trim());
+						// The index that is already picked raises no SelectedIndexChanged, so it plays here.
+						if (listBox1.SelectedIndex == i) listbox_selectedIndexChanged(sender, e);
 						listBox1.SelectedIndex = i;
 					}
 				}

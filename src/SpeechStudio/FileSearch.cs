@@ -924,6 +924,7 @@ namespace SpeechStudio
             SearchNowButton.Enabled=false;
             // The count starts again with each search.
             i=0;
+            fileCount.Text="";
             listView1.Items.Clear();
             FileContentsRichTextBox.Text="";
             SearchPattern=FileNameTextBox.Text.Trim();
@@ -1179,7 +1180,7 @@ namespace SpeechStudio
             // removes every remaining tag, and "</td><td>" comes before "</td>" so adjacent cells
             // turn into a tab. Example: "<p>Hi<br>there</p>" becomes "Hi\nthere\n".
             string[] tags = {"<br />","<br>","<hr>","<hr />","</p>","</td><td>","</tr>",
-                                    "</td>","<([^<])*>"," ","<",">","&","\"","\u00AD"};
+                                    "</td>","<([^<])*>","&nbsp;","&lt;","&gt;","&amp;","&quot;","\u00AD"};
 
             String[] tagsReplace = {"\n","\n","\n","\n","\n","\t","\n"," ",""," ","<",">","&","\"","-"};
             String s = htmlStr;
@@ -1826,6 +1827,10 @@ namespace SpeechStudio
             FileContentsRichTextBox.Visible=false;
             pictureBox.Visible=false;
             wordControl.Visible=false;
+            toolBar1.Visible = false;
+            directPanel.Visible = false;
+            panel1.Visible = false;
+            CloseMovie();
             object o=(object)null;
             // Recorded "website" commands also navigate through this method.
             axWebBrowser.Navigate(urlTexBox.Text,ref o,ref o,ref o,ref o);

@@ -1270,6 +1270,7 @@ namespace SpeechStudio
 								}
 							}
 						}
+						stream.Close();
 						pictureBox.Image = Image.FromFile(fileNameWithFolder, true);
 						pictureBox.Refresh();
 

@@ -155,7 +155,7 @@ namespace WebServer
 				translation.Append(found == null ? bare : found).Append(word.Substring(bare.Length));
 			}
 			return "<html><head><title>Translate</title></head><body>\n" +
-				"<form action=/translate_t><textarea name=q rows=5 cols=45 wrap=PHYSICAL>" + WebUtility.HtmlEncode(translation.ToString()) + "</textarea></form>\n" +
+				"<form action=/translate_t><textarea name=q rows=5 cols=45 wrap=PHYSICAL>" + translation + "</textarea></form>\n" +
 				"</body></html>\n";
 		}
 
