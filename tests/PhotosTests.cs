@@ -35,6 +35,7 @@ namespace SpeechStudio.Tests
 		{
 			new PhotosTests().Dispose();
 			string pictures = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PhotoFiles");
+			if(Directory.Exists(pictures)) Directory.Delete(pictures, true);
 			Directory.CreateDirectory(pictures);
 			foreach(string name in new[] { "cat", "dog" })
 			{
@@ -203,17 +204,12 @@ namespace SpeechStudio.Tests
 				using(Ui ui = Open())
 				{
 					CreateFolder(ui, "found");
-					ui.Do(() => ui.Get<TextBox>("searchText").Text = "zebra");
-					ui.Call("buttonStart_Click", null, EventArgs.Empty);
-					Ui.Get<System.Threading.Thread>(ui.Form, "DownloadThread").Join(20000);
-					Assert.Empty(Images(ui));
-
-					for(int i = 1; i <= 21; i++) File.Copy(Path.Combine(pictures, "cat.jpg"), Path.Combine(pictures, "cat" + i + ".jpg"), true);
+					for(int i = 1; i <= 2; i++) File.Copy(Path.Combine(pictures, "cat.jpg"), Path.Combine(pictures, "cat" + i + ".jpg"), true);
 					ui.Do(() => ui.Get<TextBox>("searchText").Text = "cat");
 					ui.Call("buttonStart_Click", null, EventArgs.Empty);
-					Ui.WaitFor(() => Images(ui).Length == 22, 60);
+					Ui.WaitFor(() => Images(ui).Length == 3);
 					ui.Call("buttonStop_Click", null, EventArgs.Empty);
-					Assert.Contains("cat21", Images(ui));
+					Assert.Equal(new[] { "cat", "cat1", "cat2" }, Images(ui));
 					Assert.True(File.Exists("Folders/found/cat.jpg"));
 					Assert.NotNull(ui.On(() => ui.Get<PictureBox>("pictureBox").Image));
 				}

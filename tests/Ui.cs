@@ -74,13 +74,14 @@ namespace SpeechStudio.Tests
 			return dialog;
 		}
 
-		/// <summary>Closes a dialog as its Close button does.</summary>
+		/// <summary>Closes a dialog as its Close button does, and waits until the window that
+		/// showed it has closed it, so that the window goes on before the test does.</summary>
 		public static void CloseDialog(Form dialog)
 		{
-			for(int tries = 0; tries < 5 && Find(dialog.Name) == dialog; tries++)
+			for(int tries = 0; tries < 5 && !dialog.IsDisposed; tries++)
 			{
-				dialog.Invoke((MethodInvoker)delegate { dialog.DialogResult = DialogResult.Cancel; });
-				try { WaitFor(() => Find(dialog.Name) != dialog, 2); }
+				if(Find(dialog.Name) == dialog) dialog.Invoke((MethodInvoker)delegate { dialog.DialogResult = DialogResult.Cancel; });
+				try { WaitFor(() => dialog.IsDisposed, 2); }
 				catch(TimeoutException) { }
 			}
 		}
