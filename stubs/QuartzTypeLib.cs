@@ -94,15 +94,15 @@ namespace QuartzTypeLib
 				duration = microSecPerFrame * totalFrames / 1000000.0;
 				hasVideo = true;
 			}
-			else if(data.Length >= 14 && data[0] == 0 && data[1] == 0 && data[2] == 1 && data[3] == 0xBA)
+			else if(data.Length >= 14 && StreamId(data, 0) == 0xBA)
 			{
 				// An MPEG program stream: its length runs from the first pack's clock to the last's.
 				int last = data.Length - 4;
-				while(last > 0 && !(data[last] == 0 && data[last + 1] == 0 && data[last + 2] == 1 && data[last + 3] == 0xBA)) last--;
+				while(last > 0 && StreamId(data, last) != 0xBA) last--;
 				duration = (Clock(data, last) - Clock(data, 0)) / 90000.0;
 				hasVideo = false;
 				for(int i = 0; i + 3 < data.Length && !hasVideo; i++)
-					hasVideo = data[i] == 0 && data[i + 1] == 0 && data[i + 2] == 1 && (data[i + 3] & 0xF0) == 0xE0;
+					hasVideo = (StreamId(data, i) & 0xF0) == 0xE0;
 			}
 			else
 			{
@@ -126,6 +126,12 @@ namespace QuartzTypeLib
 				duration = (double)BigEndian(data, mvhd + (version1 ? 28 : 20), version1 ? 8 : 4) / timeScale;
 				hasVideo = IndexOf(data, "vmhd", moov) >= 0;
 			}
+		}
+
+		/// <summary>The id after an MPEG start code (00 00 01) at the index, or -1 where none starts.</summary>
+		private static int StreamId(byte[] data, int at)
+		{
+			return data[at] == 0 && data[at + 1] == 0 && data[at + 2] == 1 ? data[at + 3] : -1;
 		}
 
 		/// <summary>The 90 kHz system clock of the pack header at the index: MPEG-2 packs start

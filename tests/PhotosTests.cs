@@ -80,6 +80,25 @@ namespace SpeechStudio.Tests
 			Ui.WaitFor(() => Images(ui).Contains(Path.GetFileNameWithoutExtension(file)));
 		}
 
+		/// <summary>Photos with the pictures cat and dog loaded into a new folder, animals.</summary>
+		private static Ui OpenWithCatAndDog()
+		{
+			string pictures = Pictures();
+			Ui ui = Open();
+			try
+			{
+				CreateFolder(ui, "animals");
+				LoadImage(ui, Path.Combine(pictures, "cat.jpg"));
+				LoadImage(ui, Path.Combine(pictures, "dog.jpg"));
+				return ui;
+			}
+			catch
+			{
+				ui.Dispose();
+				throw;
+			}
+		}
+
 		[Fact]
 		public void FoldersAreListedCreatedSelectedAndDeleted()
 		{
@@ -127,13 +146,8 @@ namespace SpeechStudio.Tests
 		[Fact]
 		public void SelectingAnImageShowsItAndSpeaksItsDescription()
 		{
-			string pictures = Pictures();
-			using(Ui ui = Open())
+			using(Ui ui = OpenWithCatAndDog())
 			{
-				CreateFolder(ui, "animals");
-				LoadImage(ui, Path.Combine(pictures, "cat.jpg"));
-				LoadImage(ui, Path.Combine(pictures, "dog.jpg"));
-
 				ui.Call("menuDescription_Click", null, EventArgs.Empty);
 				Assert.Contains("Merlin: you need to select a image first", ui.Said);
 
@@ -153,13 +167,8 @@ namespace SpeechStudio.Tests
 		[Fact]
 		public void ImagesAreDeletedByMenuAndByVoice()
 		{
-			string pictures = Pictures();
-			using(Ui ui = Open())
+			using(Ui ui = OpenWithCatAndDog())
 			{
-				CreateFolder(ui, "animals");
-				LoadImage(ui, Path.Combine(pictures, "cat.jpg"));
-				LoadImage(ui, Path.Combine(pictures, "dog.jpg"));
-
 				ui.Do(() => ui.Get<ListBox>("listBox").SelectedItem = "cat");
 				ui.Call("menuDeleteImage_Click", null, EventArgs.Empty);
 				Assert.Equal(new[] { "dog" }, Images(ui));
