@@ -372,6 +372,7 @@ namespace SpeechStudio
 			this.Name = "Photos";
 			this.Text = "Photos";
 			this.Load += new System.EventHandler(this.Photos_Load);
+			this.Closing += new System.ComponentModel.CancelEventHandler(this.Photos_Closing);
 			((System.ComponentModel.ISupportInitialize)(this.axAgent)).EndInit();
 			this.groupBox1.ResumeLayout(false);
 			((System.ComponentModel.ISupportInitialize)(this.collapsiblePanelBar1)).EndInit();
@@ -711,7 +712,9 @@ namespace SpeechStudio
 
 		private void menuExit_Click(object sender, System.EventArgs e)
 		{
-			// The character and recognition are released before the form is disposed.
+			// A running download ends first, and the character and recognition are released
+			// before the form is disposed.
+			buttonStop_Click(sender, e);
 			if(this.EnglishCharacter.Visible)
 			{
 				axAgent.Characters.Unload("EnglishCharacterID");	
@@ -1221,8 +1224,13 @@ namespace SpeechStudio
 			{
 				roundFirst = roundFirst + 1;
 				
-				progressBar.Value = 0;
-				progressBar.Refresh();
+				// This runs on DownloadThread, so each change to the window is handed to the
+				// window's thread through Invoke, as FileSearch's Search does.
+				this.Invoke(new MethodInvoker(delegate
+				{
+					progressBar.Value = 0;
+					progressBar.Refresh();
+				}));
 				ArrayList images = new ArrayList(); 
 				if(roundFirst == 1)
 				{
@@ -1245,7 +1253,7 @@ namespace SpeechStudio
 					// Increment grows by 1, 2, 3, ..., so after n images the bar holds n(n+1)/2,
 					// clamped at Maximum. With the default 100, 13 images give 91 and the 14th
 					// fills it.
-					progressBar.Increment(counter);
+					this.Invoke(new MethodInvoker(delegate { progressBar.Increment(counter); }));
 					try
 					{
 						Stream stream = new WebClient().OpenRead(img);
@@ -1271,8 +1279,12 @@ namespace SpeechStudio
 							}
 						}
 						stream.Close();
-						pictureBox.Image = Image.FromFile(fileNameWithFolder, true);
-						pictureBox.Refresh();
+						Image image = Image.FromFile(fileNameWithFolder, true);
+						this.Invoke(new MethodInvoker(delegate
+						{
+							pictureBox.Image = image;
+							pictureBox.Refresh();
+						}));
 
 						Thread.Sleep(200);
 
@@ -1289,19 +1301,22 @@ namespace SpeechStudio
 						
 						imageDataset.WriteXml(startUpPath + "Folders/" + selectedTabPage + "/imagedata.xml");
 						
-						listBox.Items.Add(imageName);
-						if(speechEnabled)
+						this.Invoke(new MethodInvoker(delegate
 						{
-							RebuildGrammar(); 
-						}
-						listBox.Refresh();
-						groupPanel.Refresh();
+							listBox.Items.Add(imageName);
+							if(speechEnabled)
+							{
+								RebuildGrammar(); 
+							}
+							listBox.Refresh();
+							groupPanel.Refresh();
+						}));
 					}
 					catch
 					{
 					}
 				}
-				progressBar.Increment(progressBar.Maximum);
+				this.Invoke(new MethodInvoker(delegate { progressBar.Increment(progressBar.Maximum); }));
 			}//while
 		}//end StartDownloading
 
@@ -1385,8 +1400,16 @@ namespace SpeechStudio
 			if(InProgress && DownloadThread != null)
 			{
 				DownloadThread.Abort();
+				// Once Join returns, the thread makes no more Invoke calls on the window.
+				DownloadThread.Join();
 			}
 		}//end  buttonStop_Click
+
+		private void Photos_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+		{
+			// The download thread is a foreground thread and would keep the process alive.
+			buttonStop_Click(sender, e);
+		}
 		#endregion
 
 		private void menuCreateFolder_Click(object sender, System.EventArgs e)
