@@ -18,13 +18,15 @@ namespace SpeechStudio.Tests
 				Assert.Equal(new[] { 8, 24, 40 }, ui.On(() => new[] { reading.Top, reading.Height, search.Top }));
 				Assert.Equal(ui.On(() => search.Bottom + 8), ui.On(() => list.Top));
 
-				// A click on the title bar expands the panel, and the panel below moves down.
+				// A click on the title bar expands the panel, and the panel below moves down. Mono's
+				// X11 driver replays an earlier size for a moment after a change, so each size is
+				// read once it has settled.
 				ui.Do(() => Ui.Call(reading, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 20, 10, 0)));
-				Assert.Equal(new[] { 176, 192 }, ui.On(() => new[] { reading.Height, search.Top }));
+				Ui.WaitFor(() => ui.On(() => reading.Height == 176 && search.Top == 192), 5);
 				ui.Do(() => search.PanelState = PanelState.Collapsed);
-				Assert.Equal(24, ui.On(() => search.Height));
+				Ui.WaitFor(() => ui.On(() => search.Height == 24), 5);
 				ui.Do(() => search.PanelState = PanelState.Expanded);
-				Assert.Equal(168, ui.On(() => search.Height));
+				Ui.WaitFor(() => ui.On(() => search.Height == 168), 5);
 			}
 		}
 
