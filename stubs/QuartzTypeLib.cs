@@ -81,14 +81,14 @@ namespace QuartzTypeLib
 					if(id == "fmt ") byteRate = BitConverter.ToInt32(data, at + 16);
 					if(id == "data") dataSize = BitConverter.ToUInt32(data, at + 4);
 				}
-				if(byteRate <= 0 || dataSize < 0) throw new COMException("Cannot render the file", unchecked((int)0x80040265));
+				if(byteRate <= 0 || dataSize < 0) throw CannotRender();
 				duration = (double)dataSize / byteRate;
 				hasVideo = false;
 			}
 			else if(Encoding.ASCII.GetString(data, 0, Math.Min(4, data.Length)) == "RIFF" && form == "AVI ")
 			{
 				int at = IndexOf(data, "avih");
-				if(at < 0) throw new COMException("Cannot render the file", unchecked((int)0x80040265));
+				if(at < 0) throw CannotRender();
 				long microSecPerFrame = BitConverter.ToUInt32(data, at + 8);
 				long totalFrames = BitConverter.ToUInt32(data, at + 8 + 16);
 				duration = microSecPerFrame * totalFrames / 1000000.0;
@@ -119,13 +119,18 @@ namespace QuartzTypeLib
 					at += size;
 				}
 				int mvhd = moov < 0 ? -1 : IndexOf(data, "mvhd", moov);
-				if(mvhd < 0 || mvhd + 36 > data.Length) throw new COMException("Cannot render the file", unchecked((int)0x80040265));
+				if(mvhd < 0 || mvhd + 36 > data.Length) throw CannotRender();
 				bool version1 = data[mvhd + 4] == 1;
 				long timeScale = BigEndian(data, mvhd + (version1 ? 24 : 16), 4);
-				if(timeScale == 0) throw new COMException("Cannot render the file", unchecked((int)0x80040265));
+				if(timeScale == 0) throw CannotRender();
 				duration = (double)BigEndian(data, mvhd + (version1 ? 28 : 20), version1 ? 8 : 4) / timeScale;
 				hasVideo = IndexOf(data, "vmhd", moov) >= 0;
 			}
+		}
+
+		private static COMException CannotRender()
+		{
+			return new COMException("Cannot render the file", unchecked((int)0x80040265));
 		}
 
 		/// <summary>The id after an MPEG start code (00 00 01) at the index, or -1 where none starts.</summary>
