@@ -121,6 +121,8 @@ namespace SpeechStudio.Tests
 				Microphone.Hear("delete pets folder");
 				Ui.WaitFor(() => Tabs(ui).Length == 0);
 				Assert.False(Directory.Exists("Folders/pets"));
+
+				ui.Call("menuDeleteFolder_Click", null, EventArgs.Empty);
 			}
 		}
 
@@ -136,6 +138,11 @@ namespace SpeechStudio.Tests
 				CreateFolder(ui, "animals");
 				LoadImage(ui, Path.Combine(pictures, "cat.jpg"));
 				Assert.Contains("<ImageName>cat</ImageName>", File.ReadAllText("Folders/animals/imagedata.xml"));
+
+				ui.Begin(() => Ui.Call(ui.Form, "menuLoadImage_Click", null, EventArgs.Empty));
+				ui.AnswerFileDialog(Path.Combine(pictures, "cat.jpg"));
+				ui.WaitSaid("Merlin: This folder already has an image named cat");
+				Assert.Equal(new[] { "cat" }, Images(ui));
 			}
 			using(Ui ui = Open())
 			{
@@ -157,10 +164,13 @@ namespace SpeechStudio.Tests
 				Ui.WaitFor(() => File.ReadAllText("Folders/animals/imagedata.xml").Contains("A sleepy dog"));
 
 				ui.Do(() => ui.Get<ListBox>("listBox").SelectedItem = "cat");
+				Image cat = ui.On(() => ui.Get<PictureBox>("pictureBox").Image);
 				Microphone.Hear("dog");
 				ui.WaitSaid("Merlin: A sleepy dog");
 				Assert.Equal("dog", ui.On(() => ui.Get<ListBox>("listBox").SelectedItem));
 				Assert.NotNull(ui.On(() => ui.Get<PictureBox>("pictureBox").Image));
+				// The picture shown before is released, and with it its file.
+				Assert.Throws<ArgumentException>(() => cat.Width);
 			}
 		}
 
@@ -176,6 +186,8 @@ namespace SpeechStudio.Tests
 				Microphone.Hear("delete dog image");
 				Ui.WaitFor(() => Images(ui).Length == 0);
 				Assert.DoesNotContain("<ImageName>", File.ReadAllText("Folders/animals/imagedata.xml"));
+
+				ui.Call("menuDeleteImage_Click", null, EventArgs.Empty);
 			}
 		}
 

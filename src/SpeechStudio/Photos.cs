@@ -434,6 +434,13 @@ namespace SpeechStudio
 			DataTable dataTable = imageDataset.Tables["Image"];
 			DataView dataView = new DataView(dataTable);
 			
+			// Image names are the table's key, so a folder holds one image of each name.
+			if(dataTable.Rows.Find(imageName) != null)
+			{
+				errMsg = "This folder already has an image named " + imageName;
+				EnglishCharacter.Speak(errMsg, null);
+				return;
+			}
 			DataRow dataRow = dataTable.NewRow();
 			dataRow["ImageName"] = imageName;
 			dataRow["ImageFile"] = fName;
@@ -458,6 +465,10 @@ namespace SpeechStudio
 
 		private void menuDeleteImage_Click(object sender, System.EventArgs e)
 		{
+			if(listBox.SelectedItem == null)
+			{
+				return;
+			}
 			deleteImage(listBox.SelectedItem.ToString());
 		}
 
@@ -482,8 +493,7 @@ namespace SpeechStudio
 				string selectedImageDescription = dataRow["ImageDescription"].ToString();
 			
 				pictureBox.Refresh();
-				// Image.FromFile keeps the file open until the image is disposed.
-				pictureBox.Image = Image.FromFile(selectedImageFileName, true);
+				ShowImage(Image.FromFile(selectedImageFileName, true));
 				pictureBox.Refresh();
 			
 				// The description is not spoken while deletingImage is set.
@@ -598,9 +608,9 @@ namespace SpeechStudio
 				DataView dataView = new DataView(dataTable);	
 				DataRow dataRow = dataTable.Rows.Find(showSpeechText.Text.Trim());
 				string imageName = dataRow["ImageFile"].ToString();
-				pictureBox.Image = Image.FromFile(imageName,true);
+				ShowImage(Image.FromFile(imageName,true));
 		
-				index = listBox.FindString(showSpeechText.Text.Trim());
+				index = listBox.FindStringExact(showSpeechText.Text.Trim());
 				listBox.SelectedIndex = index;
 				
 			}
@@ -631,6 +641,18 @@ namespace SpeechStudio
 			}
 
 			showSpeechText.Text = "";
+		}
+
+		private void ShowImage(Image image)
+		{
+			// Image.FromFile keeps the file open until the image is disposed, so the image
+			// shown before is released.
+			Image shownImage = pictureBox.Image;
+			pictureBox.Image = image;
+			if(shownImage != null)
+			{
+				shownImage.Dispose();
+			}
 		}
 
 		private void loadAgent()
@@ -671,7 +693,7 @@ namespace SpeechStudio
 
 					if(listImageName.Trim().Equals(compareImageName.Trim()))
 					{
-						int index = listBox.FindString(listImageName);
+						int index = listBox.FindStringExact(listImageName);
 						listBox.SelectedIndex = index;
 						listBox.Items.RemoveAt(listBox.SelectedIndex);
 						dataRowView.Delete();
@@ -681,7 +703,7 @@ namespace SpeechStudio
 						imageDataset.WriteXml(startUpPath + "Folders/" + selectedGroupPanelName + "/imagedata.xml");
 						
 						listBox.Refresh();
-						pictureBox.Image = null;
+						ShowImage(null);
 						if(speechEnabled)
 						{
 							RebuildGrammar();
@@ -696,7 +718,7 @@ namespace SpeechStudio
 			{	
 				listBox.Items.Clear();
 				listBox.Refresh();
-				pictureBox.Image = null;
+				ShowImage(null);
 			}else if (listBox.Items.Count > 0)
 			{
 				listBox.SelectedIndex = 0 ;
@@ -999,6 +1021,11 @@ namespace SpeechStudio
 
 			if(folderName.Trim().Length == 0)
 			{
+				// With no folder there is none selected to delete.
+				if(groupPanel.TabPages.Count == 0)
+				{
+					return;
+				}
 				i = groupPanel.SelectedIndex;
 				folderToDelete = groupPanel.TabPages[i].Text;
 				folderToDelete = folderToDelete.Trim();
@@ -1008,6 +1035,7 @@ namespace SpeechStudio
 					Directory.GetCurrentDirectory();
 					try
 					{
+						ShowImage(null);
 						Directory.Delete("Folders/" + folderToDelete, true);
 						// With only one tab left, all tabs are cleared and no other folder is
 						// loaded.
@@ -1033,11 +1061,12 @@ namespace SpeechStudio
 							listBox.Items.Clear();
 							groupPanel.TabPages.Clear();
 							groupPanel.Refresh();
-							pictureBox.Image = null;
+							ShowImage(null);
 						}
 					}
 					catch(Exception)
 					{
+						EnglishCharacter.Speak("The folder " + folderToDelete + " could not be deleted", null);
 					}
 				}
 				//end of  if
@@ -1049,6 +1078,7 @@ namespace SpeechStudio
 				folderToDelete = folderName.Substring(0, folderName.Length-7);
 				if(Directory.Exists("Folders/" + folderToDelete))
 				{
+					ShowImage(null);
 					Directory.Delete("Folders/" + folderToDelete, true);
 
 					if(groupPanel.TabPages.Count > 1)
@@ -1074,7 +1104,7 @@ namespace SpeechStudio
 						listBox.Items.Clear();
 						groupPanel.TabPages.Clear();
 						groupPanel.Refresh();
-						pictureBox.Image = null;
+						ShowImage(null);
 					}
 				}
 			}
@@ -1214,7 +1244,10 @@ namespace SpeechStudio
 			string url = "http://images.google.com/images?hl=en&lr=&ie=UTF-8&oe=UTF-8&safe=off&q=";
 			string urlNext = "http://images.google.com/images?q=SEARCH&svnum=10&hl=en&lr=&ie=UTF-8&oe=UTF-8&safe=off&start=SET&sa=N";
 			InProgress = true;
-			string searchString = searchText.Text.Trim();	
+			string searchString = "";
+			// This runs on DownloadThread, so the window's controls and the image table are
+			// read and changed on the window's thread through Invoke, as FileSearch's Search does.
+			this.Invoke(new MethodInvoker(delegate { searchString = searchText.Text.Trim(); }));
 			
 			int roundFirst = 0;
 			int setValue = 0;
@@ -1224,8 +1257,6 @@ namespace SpeechStudio
 			{
 				roundFirst = roundFirst + 1;
 				
-				// This runs on DownloadThread, so each change to the window is handed to the
-				// window's thread through Invoke, as FileSearch's Search does.
 				this.Invoke(new MethodInvoker(delegate
 				{
 					progressBar.Value = 0;
@@ -1254,14 +1285,20 @@ namespace SpeechStudio
 					// clamped at Maximum. With the default 100, 13 images give 91 and the 14th
 					// fills it.
 					this.Invoke(new MethodInvoker(delegate { progressBar.Increment(counter); }));
+					Stream stream = null;
 					try
 					{
-						Stream stream = new WebClient().OpenRead(img);
-						// The local file name is the URL text after the last '/'.
-						String fileName = img.Substring(img.LastIndexOf('/') + 1);
+						stream = new WebClient().OpenRead(img);
+						// The local file name is the URL text after the last '/' or '', so the
+						// file stays in the selected folder.
+						String fileName = Path.GetFileName(img.Substring(img.LastIndexOf('/') + 1).Replace('\\', '/'));
 						byte[] buffer = new byte[0x1000];
-						int sel = groupPanel.SelectedIndex;
-						String selectedTabPage = groupPanel.TabPages[sel].Text;
+						String selectedTabPage = "";
+						this.Invoke(new MethodInvoker(delegate
+						{
+							int sel = groupPanel.SelectedIndex;
+							selectedTabPage = groupPanel.TabPages[sel].Text;
+						}));
 						String fileNameWithFolder = "Folders/" + selectedTabPage + "/" + fileName;
 
 						// An existing file is reused rather than downloaded again. Adding its row
@@ -1282,7 +1319,7 @@ namespace SpeechStudio
 						Image image = Image.FromFile(fileNameWithFolder, true);
 						this.Invoke(new MethodInvoker(delegate
 						{
-							pictureBox.Image = image;
+							ShowImage(image);
 							pictureBox.Refresh();
 						}));
 
@@ -1290,19 +1327,19 @@ namespace SpeechStudio
 
 						String imageName = Path.GetFileNameWithoutExtension(fileNameWithFolder);
 						
-						DataTable dataTable = imageDataset.Tables["Image"];
-						DataView dataView = new DataView(dataTable);
-						
-						DataRow dataRow = dataTable.NewRow();
-						dataRow["ImageName"] = imageName;
-						dataRow["ImageFile"] = fileNameWithFolder;
-						dataRow["ImageDescription"] = "";
-						dataTable.Rows.Add(dataRow);
-						
-						imageDataset.WriteXml(startUpPath + "Folders/" + selectedTabPage + "/imagedata.xml");
-						
 						this.Invoke(new MethodInvoker(delegate
 						{
+							DataTable dataTable = imageDataset.Tables["Image"];
+							DataView dataView = new DataView(dataTable);
+						
+							DataRow dataRow = dataTable.NewRow();
+							dataRow["ImageName"] = imageName;
+							dataRow["ImageFile"] = fileNameWithFolder;
+							dataRow["ImageDescription"] = "";
+							dataTable.Rows.Add(dataRow);
+						
+							imageDataset.WriteXml(startUpPath + "Folders/" + selectedTabPage + "/imagedata.xml");
+						
 							listBox.Items.Add(imageName);
 							if(speechEnabled)
 							{
@@ -1314,6 +1351,14 @@ namespace SpeechStudio
 					}
 					catch
 					{
+					}
+					finally
+					{
+						// Closed also when the file cannot be written, so no connection is left open.
+						if(stream != null)
+						{
+							stream.Close();
+						}
 					}
 				}
 				this.Invoke(new MethodInvoker(delegate { progressBar.Increment(progressBar.Maximum); }));
