@@ -1,5 +1,5 @@
-// Stand-in for the shell's SHGetFileInfo (Windows' own): hIcon gets the file's associated icon as
-// System.Drawing gives it on this machine.
+// Stand-in for the shell's SHGetFileInfo and user32's DestroyIcon (Windows' own): hIcon gets the
+// file's associated icon as System.Drawing gives it on this machine, until it is destroyed.
 using System;
 using System.Collections;
 using System.Drawing;
@@ -29,7 +29,7 @@ namespace SpeechStudio
 
 	public class IconShell
 	{
-		// The icons are kept, so their handles stay valid for Icon.FromHandle.
+		// The icons are kept until DestroyIcon, so their handles stay valid for Icon.FromHandle.
 		private static ArrayList icons = new ArrayList();
 
 		public static IntPtr SHGetFileInfo(string pszPath, uint dwFileAttributes, ref SHFILEINFO psfi, uint cbSizeFileInfo, uint uFlags)
@@ -39,6 +39,21 @@ namespace SpeechStudio
 			psfi.hIcon = icon.Handle;
 			psfi.szDisplayName = System.IO.Path.GetFileName(pszPath);
 			return new IntPtr(1);
+		}
+
+		public static bool DestroyIcon(IntPtr hIcon)
+		{
+			lock(icons)
+			{
+				foreach(Icon icon in icons)
+				{
+					if(icon.Handle != hIcon) continue;
+					icons.Remove(icon);
+					icon.Dispose();
+					return true;
+				}
+			}
+			return false;
 		}
 	}
 }

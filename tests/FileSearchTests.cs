@@ -74,6 +74,7 @@ namespace SpeechStudio.Tests
 				StatusBarPanel state = ui.Get<StatusBarPanel>("statusBarPanel1");
 				StatusBarPanel length = ui.Get<StatusBarPanel>("statusBarPanel2");
 				ToolBar toolBar = ui.Get<ToolBar>("toolBar1");
+				ui.Do(() => Clipboard.SetText("Copied words"));
 
 				ui.Call("openSelectedFile", Path.Combine(folder, "clip.avi"));
 				Assert.Equal("Running", ui.On(() => state.Text));
@@ -98,6 +99,7 @@ namespace SpeechStudio.Tests
 				ui.Call("openSelectedFile", Path.Combine(folder, "clip.mov"));
 				Assert.Equal("00:00:04", ui.On(() => length.Text));
 				Assert.NotEmpty(ui.On(() => ui.Get<PictureBox>("directPanel").Controls.Cast<Control>()));
+				Assert.Equal("Copied words", ui.On(() => Clipboard.GetText()));
 			}
 		}
 
@@ -106,6 +108,7 @@ namespace SpeechStudio.Tests
 		{
 			string folder = Files.Make("ReadFiles");
 			File.WriteAllText(Path.Combine(folder, "long.txt"), "One\n" + new string('x', 200) + "\nNever said\n");
+			File.WriteAllText(Path.Combine(folder, "long.html"), "<p>" + new string('y', 200) + "</p>\n<p>Not said</p>\n");
 			using(Ui ui = new Ui("FileSearch"))
 			{
 				ListView list = ui.Get<ListView>("listView1");
@@ -114,7 +117,15 @@ namespace SpeechStudio.Tests
 				ui.WaitSaid("Merlin: Second line to read");
 				Ui.WaitFor(() => ui.On(() => ui.Get<LinkLabel>("linkRead").Enabled));
 
-				ui.Do(() => { Ui.Call(ui.Form, "AddListBoxItem", Path.Combine(folder, "long.txt")); list.Items[1].Selected = true; });
+				// Stop Reading stops the page that is read after a text file was read to its end.
+				ui.Do(() => { Ui.Call(ui.Form, "AddListBoxItem", Path.Combine(folder, "long.html")); list.Items[1].Selected = true; });
+				ui.Call("linkRead_Click", null, null);
+				ui.WaitSaid("Merlin: yyy");
+				ui.Call("linkStopRead_Click", null, null);
+				System.Threading.Thread.Sleep(9000);
+				Assert.DoesNotContain("Not said", ui.Said);
+
+				ui.Do(() => { Ui.Call(ui.Form, "AddListBoxItem", Path.Combine(folder, "long.txt")); list.Items[2].Selected = true; });
 				ui.Call("linkRead_Click", null, null);
 				ui.WaitSaid("Merlin: xxx");
 				ui.Call("linkStopRead_Click", null, null);
@@ -154,29 +165,38 @@ namespace SpeechStudio.Tests
 		{
 			string folder = Files.Make("RecordFiles");
 			string recorded = File.ReadAllText("Recording.xml");
-			using(Ui ui = new Ui("FileSearch"))
+			// Commands are recorded for the first time: there is no Recording.xml yet.
+			File.Delete("Recording.xml");
+			try
 			{
-				ui.Begin(() => Ui.Call(ui.Form, "linkRecord_Click", null, null));
-				RecordedMessages dialog = (RecordedMessages)Ui.Dialog("RecordedMessages");
-				dialog.Invoke((MethodInvoker)delegate
+				using(Ui ui = new Ui("FileSearch"))
 				{
-					foreach(string[] command in new[] { new[] { "Show My Notes", Path.Combine(folder, "notes.txt") }, new[] { "Find Texts", "*.txt" } })
+					ui.Do(() => ui.Get<RichTextBox>("showSpeechText").Text = "Show My Notes");
+					ui.Begin(() => Ui.Call(ui.Form, "linkRecord_Click", null, null));
+					RecordedMessages dialog = (RecordedMessages)Ui.Dialog("RecordedMessages");
+					dialog.Invoke((MethodInvoker)delegate
 					{
-						Ui.Get<TextBox>(dialog, "textName").Text = command[0];
-						Ui.Get<TextBox>(dialog, "textFileName").Text = command[1];
-						Ui.Get<Button>(dialog, "buttonAdd").PerformClick();
-					}
-					Ui.Get<Button>(dialog, "buttonSave").PerformClick();
-				});
-				Ui.WaitFor(() => ui.On(() => ui.Get<LinkLabel>("linkRecord").Enabled));
-				RecordDataset saved = new RecordDataset();
-				saved.ReadXml("Recording.xml");
-				Assert.Equal(new[] { "Show My Notes", "Find Texts" }, saved.Tables["Recording"].Rows.Cast<DataRow>().Select(row => row["Name"]));
+						foreach(string[] command in new[] { new[] { "Show My Notes", Path.Combine(folder, "notes.txt") }, new[] { "Find Texts", "*.txt" } })
+						{
+							Ui.Get<TextBox>(dialog, "textName").Text = command[0];
+							Ui.Get<TextBox>(dialog, "textFileName").Text = command[1];
+							Ui.Get<Button>(dialog, "buttonAdd").PerformClick();
+						}
+						Ui.Get<Button>(dialog, "buttonSave").PerformClick();
+					});
+					Ui.WaitFor(() => ui.On(() => ui.Get<LinkLabel>("linkRecord").Enabled));
+					RecordDataset saved = new RecordDataset();
+					saved.ReadXml("Recording.xml");
+					Assert.Equal(new[] { "Show My Notes", "Find Texts" }, saved.Tables["Recording"].Rows.Cast<DataRow>().Select(row => row["Name"]));
 
-				Microphone.Hear("show my notes");
-				Ui.WaitFor(() => ui.On(() => ui.Get<RichTextBox>("FileContentsRichTextBox").Text.StartsWith("First line")));
+					Microphone.Hear("show my notes");
+					Ui.WaitFor(() => ui.On(() => ui.Get<RichTextBox>("FileContentsRichTextBox").Text.StartsWith("First line")));
+				}
 			}
-			File.WriteAllText("Recording.xml", recorded);
+			finally
+			{
+				File.WriteAllText("Recording.xml", recorded);
+			}
 		}
 
 		[Fact]

@@ -812,7 +812,7 @@ namespace SpeechStudio
             finally
             {
                 InProgress=false;
-                SearchNowButton.Enabled=true;
+                this.Invoke(new MethodInvoker(delegate { SearchNowButton.Enabled=true; }));
                 this.Invoke(d,new object[] { bCancel ? "Search cancelled" : "Search completed" });
             }
         }
@@ -966,7 +966,12 @@ namespace SpeechStudio
                 CloseMovie();
 
                 pictureBox.Visible=true;
+                // Image.FromFile keeps the file open until the image is disposed, so the picture
+                // shown before is released.
+                System.Drawing.Image shownImage = pictureBox.Image;
                 pictureBox.Image = System.Drawing.Image.FromFile(FileName,true);
+                if(shownImage != null)
+                    shownImage.Dispose();
                 pictureBox.Refresh();
             }
             else if(fileExtn.Equals(".doc") || fileExtn.Equals(".rtf"))
@@ -1055,6 +1060,9 @@ namespace SpeechStudio
                 // Agent's Speak queues the speech and returns at once. The sleep, 200 ms per
                 // character, keeps this thread alive roughly while the prompt is spoken.
                 Thread.Sleep(readText.Length*200);
+                linkRead.Enabled = true;
+                TextInProgress=false;
+                unloadAgent();
                 return;
             }
 
@@ -1107,6 +1115,8 @@ namespace SpeechStudio
 
             EnableSpeech();	
             linkRead.Enabled = true;
+            // The flag is cleared at the end too, so that Stop Reading stops the reader that runs next.
+            TextInProgress=false;
             unloadAgent();
         }
 
@@ -1126,6 +1136,9 @@ namespace SpeechStudio
                 readText="please select a document and then ask me to read";
                 EnglishCharacter.Speak(readText,null);
                 Thread.Sleep(readText.Length*200);
+                linkRead.Enabled = true;
+                HTMLInProgress=false;
+                unloadAgent();
                 return;
             }
 
@@ -1169,6 +1182,7 @@ namespace SpeechStudio
 
             EnableSpeech();	
             linkRead.Enabled = true;
+            HTMLInProgress=false;
             unloadAgent();
 
         }
@@ -1205,6 +1219,10 @@ namespace SpeechStudio
                 readText="please select a document and then ask me to read";
                 EnglishCharacter.Speak(readText,null);
                 Thread.Sleep(readText.Length*200);
+                EnableSpeech();
+                linkRead.Enabled = true;
+                WordInProgress=false;
+                unloadAgent();
                 return;
             }
 
@@ -1225,6 +1243,7 @@ namespace SpeechStudio
 
             EnableSpeech();
             linkRead.Enabled = true;
+            WordInProgress=false;
             unloadAgent();
         }
 
@@ -1261,6 +1280,7 @@ namespace SpeechStudio
 	
             }
             linkRead.Enabled = true;
+            ClipboardInProgress=false;
             unloadAgent();
         }
 
@@ -1378,6 +1398,8 @@ namespace SpeechStudio
             System.Drawing.Icon icono = Icon.FromHandle(shinfo.hIcon);
             
             imageList2.Images.Add(icono);
+            // The image list keeps its own copy, so the shell's icon handle is destroyed.
+            IconShell.DestroyIcon(shinfo.hIcon);
             ListViewItem item=new ListViewItem(Text);
             item.ImageIndex=imageIndex++;
             item.Tag=Text;
@@ -1456,7 +1478,9 @@ namespace SpeechStudio
                 // columns Name, FileName and Process. Every row whose Name equals the phrase is
                 // acted on, not just the first.
                 records=new RecordDataset();
-                records.ReadXml("Recording.xml");
+                // Until commands are recorded there is no Recording.xml, and none is acted on.
+                if(File.Exists("Recording.xml"))
+                    records.ReadXml("Recording.xml");
 
                 DataTable RecordDTable=records.Tables["Recording"];
 			
@@ -1773,6 +1797,8 @@ namespace SpeechStudio
             else
             {
                 readClipBoardThread=new Thread(new ThreadStart(ReadClipBoard));
+                // The clipboard is reached only from a single-threaded apartment.
+                readClipBoardThread.SetApartmentState(ApartmentState.STA);
                 readClipBoardThread.Start();
                 linkRead.Enabled = false;
             }
@@ -1984,7 +2010,6 @@ namespace SpeechStudio
 
         private void CleanUp()
         {
-            Clipboard.SetDataObject("");
             if(m_objMediaControl != null)
             {
                 m_objMediaControl.Stop();

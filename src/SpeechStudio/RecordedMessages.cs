@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Drawing;
+using System.IO;
 using System.Windows.Forms;
 
 namespace SpeechStudio
@@ -29,7 +30,11 @@ namespace SpeechStudio
 		public RecordedMessages()
 		{
 			InitializeComponent();
-			records.ReadXml("Recording.xml");
+			// Before the first Save there is no Recording.xml, and the list starts empty.
+			if(File.Exists("Recording.xml"))
+			{
+				records.ReadXml("Recording.xml");
+			}
 			foreach(DataRow row in records.Tables["Recording"].Rows)
 			{
 				AddItem(row);
