@@ -54,6 +54,9 @@ namespace SpeechStudio.Tests
 				ui.WaitSaid("Merlin stops\n");
 				SpeechLib.Microphone.Hear("wave");
 				Ui.WaitFor(() => System.Text.RegularExpressions.Regex.Matches(ui.Said, "plays Wave").Count == 2);
+				// The same name said again plays it again.
+				SpeechLib.Microphone.Hear("wave");
+				Ui.WaitFor(() => System.Text.RegularExpressions.Regex.Matches(ui.Said, "plays Wave").Count == 3);
 
 				ui.Begin(() => Ui.Call(ui.Form, "buttonLoad_Click", null, EventArgs.Empty));
 				ui.AnswerFileDialog(robot);
@@ -61,7 +64,7 @@ namespace SpeechStudio.Tests
 				SpeechLib.Microphone.Hear("Wave");
 				SpeechLib.Microphone.Hear("Spin");
 				ui.WaitSaid("Robot plays Spin");
-				Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(ui.Said, "plays Wave").Count);
+				Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(ui.Said, "plays Wave").Count);
 			}
 		}
 	}

@@ -266,14 +266,15 @@ namespace SpeechStudio
 		public void RecoContext_Recognition(int StreamNumber, object StreamPosition, SpeechLib.SpeechRecognitionType RecognitionType, SpeechLib.ISpeechRecoResult Result)
 		{	
 			// A TextBox raises TextChanged only when the text differs, so a final result equal to
-			// the last hypothesis does not run the command twice.
+			// the last hypothesis does not run the command twice. The text is then cleared, so that
+			// the next utterance runs even when it is the same phrase.
 			spokenText.Text = Result.PhraseInfo.GetText(0, -1, true);
+			spokenText.Text = "";
 		}
 
 		public bool RebuildGrammar()
 		{
-			// Returns false only when speech is off or in the designer. Errors while building are
-			// swallowed and still return true.
+			// Returns false when speech is off, in the designer, or when building the grammar fails.
 			if(!speechEnabled || DesignMode) return false;
 
 			int rule = 0;
@@ -300,7 +301,10 @@ namespace SpeechStudio
 
 				grammar.Rules.Commit();
 			} 
-			catch { }
+			catch
+			{
+				return false;
+			}
 
 			return true;
 		}
@@ -353,7 +357,7 @@ namespace SpeechStudio
 					// Exact, case-sensitive match on the untrimmed text.
 					if (spokenText.Text.Equals(anim))
 					{ 
-						int i = listBox1.FindString(anim.Trim());
+						int i = listBox1.Items.IndexOf(anim);
 						// The index that is already picked raises no SelectedIndexChanged, so it plays here.
 						if (listBox1.SelectedIndex == i) listbox_selectedIndexChanged(sender, e);
 						listBox1.SelectedIndex = i;

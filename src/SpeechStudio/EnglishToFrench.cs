@@ -198,6 +198,9 @@ namespace SpeechStudio
 		private void buttonSpeak_Click(object sender, EventArgs e)
 		{
 			string convertValue = this.richTextBoxEnglish.Text;
+			// Cleared first, so that a failed request or a reply with no match shows and speaks
+			// nothing, not the previous text.
+			this.FrenchValue = "";
 			this.translate(convertValue);
 			this.richTextBoxFrench.Text = this.FrenchValue;
 			this.FrenchCharacter.Speak(this.FrenchValue, null);
@@ -221,17 +224,15 @@ namespace SpeechStudio
 			// reset, so after one failure every later result closes the window.
 			if (text.Trim().Equals(value) || this.noInternetConnection)
 			{
-				// In this code EnglishCharacter is only shown by the failure path in translate.
-				if (this.EnglishCharacter.Visible)
+				// Both characters are loaded at start, so both are unloaded, whether or not the
+				// English one was shown.
+				try
 				{
-					try
-					{
-						this.axAgent1.Characters.Unload("EnglishCharacterID");
-						this.axAgent1.Characters.Unload("FrenchCharacterID");
-					}
-					catch (Exception)
-					{
-					}
+					this.axAgent1.Characters.Unload("EnglishCharacterID");
+					this.axAgent1.Characters.Unload("FrenchCharacterID");
+				}
+				catch (Exception)
+				{
 				}
 				this.StopSpeech();
 				base.Close();
@@ -269,8 +270,8 @@ namespace SpeechStudio
 		{
 			try
 			{
-				// Each word is followed by '+', so "good day" becomes "good+day+" and empty input
-				// becomes "+".
+				// Each word is escaped and followed by '+', so "good day" becomes "good+day+" and
+				// empty input becomes "+".
 				string[] array = convertValue.Split(new char[]
 				{
 					' '
@@ -280,20 +281,22 @@ namespace SpeechStudio
 				for (int i = 0; i < array2.Length; i++)
 				{
 					string word = array2[i];
-					text = text + word + "+";
+					text = text + Uri.EscapeDataString(word) + "+";
 				}
 				string url = "http://translate.google.com/translate_t?text=" + text + "&langpair=en|fr";
 				if (url != "")
 				{
-					WebClient webClient = new WebClient();
-					Stream stream = webClient.OpenRead(url);
-					StreamReader streamReader = new StreamReader(stream);
-					string output;
-					while ((output = streamReader.ReadLine()) != null)
+					using (WebClient webClient = new WebClient())
+					using (Stream stream = webClient.OpenRead(url))
+					using (StreamReader streamReader = new StreamReader(stream))
 					{
-						this.parseTextBox(output);
+						string output;
+						while ((output = streamReader.ReadLine()) != null)
+						{
+							this.parseTextBox(output);
+						}
+						stream.Close();
 					}
-					stream.Close();
 				}
 			}
 			catch (Exception)

@@ -206,16 +206,15 @@ namespace SpeechStudio
 			// request keeps the window closing on every result, since the flag is never cleared.
 			if (text.Trim().Equals(value) || this.noInternetConnection)
 			{
-				if (this.EnglishCharacter.Visible)
+				// Both characters are loaded at start, so both are unloaded, whether or not the
+				// English one was shown.
+				try
 				{
-					try
-					{
-						this.axAgent1.Characters.Unload("EnglishCharacterID");
-						this.axAgent1.Characters.Unload("GermanCharacterID");
-					}
-					catch (Exception)
-					{
-					}
+					this.axAgent1.Characters.Unload("EnglishCharacterID");
+					this.axAgent1.Characters.Unload("GermanCharacterID");
+				}
+				catch (Exception)
+				{
 				}
 				this.StopSpeech();
 				base.Close();
@@ -263,21 +262,24 @@ namespace SpeechStudio
 				for (int i = 0; i < array2.Length; i++)
 				{
 					string word = array2[i];
-					// Words are joined with a trailing '+', e.g. "thank you" gives "thank+you+".
-					text = text + word + "+";
+					// Words are escaped and joined with a trailing '+', e.g. "thank you" gives
+					// "thank+you+".
+					text = text + Uri.EscapeDataString(word) + "+";
 				}
 				string url = "http://translate.google.com/translate_t?text=" + text + "&langpair=en|de";
 				if (url != "")
 				{
-					WebClient webClient = new WebClient();
-					Stream stream = webClient.OpenRead(url);
-					StreamReader streamReader = new StreamReader(stream);
-					string output;
-					while ((output = streamReader.ReadLine()) != null)
+					using (WebClient webClient = new WebClient())
+					using (Stream stream = webClient.OpenRead(url))
+					using (StreamReader streamReader = new StreamReader(stream))
 					{
-						this.parseTextBox(output);
+						string output;
+						while ((output = streamReader.ReadLine()) != null)
+						{
+							this.parseTextBox(output);
+						}
+						stream.Close();
 					}
-					stream.Close();
 				}
 			}
 			catch (Exception)
@@ -339,9 +341,10 @@ namespace SpeechStudio
 		private void buttonSpeak_Click(object sender, EventArgs e)
 		{
 			string convertValue = this.richTextBoxEnglish.Text;
+			// Cleared first, so that a failed request or a reply with no match shows and speaks
+			// nothing, not the previous translation.
+			this.GermanValue = "";
 			this.translate(convertValue);
-			// Unlike Reco_Event, GermanValue is not cleared here, so a reply with no match shows
-			// the previous translation.
 			this.richTextBoxGerman.Text = this.GermanValue;
 			this.GermanCharacter.Speak(this.GermanValue, null);
 			Thread.Sleep(this.GermanValue.Length * 100);
