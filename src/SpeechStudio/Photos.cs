@@ -1289,7 +1289,7 @@ namespace SpeechStudio
 					try
 					{
 						stream = new WebClient().OpenRead(img);
-						// The local file name is the URL text after the last '/' or '', so the
+						// The local file name is the URL text after the last '/' or '\', so the
 						// file stays in the selected folder.
 						String fileName = Path.GetFileName(img.Substring(img.LastIndexOf('/') + 1).Replace('\\', '/'));
 						byte[] buffer = new byte[0x1000];
