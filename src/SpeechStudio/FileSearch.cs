@@ -47,7 +47,7 @@ namespace SpeechStudio
         private AxAgentObjects.AxAgent axAgent;
         private AgentObjects.IAgentCtlCharacterEx EnglishCharacter;
 
-        private int i=0;
+        private int filesFound=0;
         private System.Windows.Forms.ImageList imageList1;
         private System.ComponentModel.IContainer components;
         private bool useSpeechRecognisation=true;
@@ -923,7 +923,7 @@ namespace SpeechStudio
         {
             SearchNowButton.Enabled=false;
             // The count starts again with each search.
-            i=0;
+            filesFound=0;
             fileCount.Text="";
             listView1.Items.Clear();
             FileContentsRichTextBox.Text="";
@@ -1366,7 +1366,7 @@ namespace SpeechStudio
                 SearchThread.Abort();
                 SearchNowButton.Enabled=true;
                 // Resets the counter that AddListBoxItem shows as the result count.
-                i=0;
+                filesFound=0;
             }
         }
 
@@ -1388,8 +1388,7 @@ namespace SpeechStudio
         /// </summary>
         public void AddListBoxItem(string Text)
         {
-            string number="";
-            string count=number+(++i);
+            string count=(++filesFound).ToString();
             // Fills shinfo.hIcon with the small icon for this file. The same shinfo is reused on
             // every call.
             IconShell.SHGetFileInfo(Text, 0, ref shinfo,(uint)Marshal.SizeOf(shinfo),
@@ -1857,7 +1856,7 @@ namespace SpeechStudio
             directPanel.Visible = false;
             panel1.Visible = false;
             CloseMovie();
-            object o=(object)null;
+            object o=null;
             // Recorded "website" commands also navigate through this method.
             axWebBrowser.Navigate(urlTexBox.Text,ref o,ref o,ref o,ref o);
         }
@@ -1910,7 +1909,7 @@ namespace SpeechStudio
                             m_objMediaEventEx.FreeEventParams(evCode, evParam1, evParam2);
 
                             // If this is the end of the clip, reset to beginning
-                            if((evCode == (int) EC_COMPLETE))
+                            if(evCode == EC_COMPLETE)
                             {
                                 // At the end of a clip the position rewinds to 0 and the state
                                 // becomes Stopped, so Play starts the clip again from the
