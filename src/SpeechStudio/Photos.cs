@@ -391,7 +391,7 @@ namespace SpeechStudio
 			this.BringToFront();
 			
 			InitializeSpeech();
-			axAgent.Characters.Load("EnglishCharacterID", ("merlin.acs"));
+			axAgent.Characters.Load("EnglishCharacterID", "merlin.acs");
 			EnglishCharacter = axAgent.Characters["EnglishCharacterID"];
 			// 1033 is the Windows locale ID for English (United States).
 			EnglishCharacter.LanguageID = 1033;
@@ -432,7 +432,6 @@ namespace SpeechStudio
 			string imageName = Path.GetFileNameWithoutExtension(fName);
 
 			DataTable dataTable = imageDataset.Tables["Image"];
-			DataView dataView = new DataView(dataTable);
 			
 			// Image names are the table's key, so a folder holds one image of each name.
 			if(dataTable.Rows.Find(imageName) != null)
@@ -484,7 +483,6 @@ namespace SpeechStudio
 			{
 				string selectedImageName = listBox.SelectedItem.ToString();
 				DataTable dataTable = imageDataset.Tables["Image"];
-				DataView dataView = new DataView(dataTable);
 				// Find returns null for an unknown name, so the next line throws and the catch
 				// leaves the display unchanged.
 				DataRow dataRow = dataTable.Rows.Find(selectedImageName);
@@ -605,7 +603,6 @@ namespace SpeechStudio
 				// ImageName acts as the key and names must be unique in a folder; a phrase with no
 				// row throws on the null row and is ignored.
 				DataTable dataTable = imageDataset.Tables["Image"];
-				DataView dataView = new DataView(dataTable);	
 				DataRow dataRow = dataTable.Rows.Find(showSpeechText.Text.Trim());
 				string imageName = dataRow["ImageFile"].ToString();
 				ShowImage(Image.FromFile(imageName,true));
@@ -657,7 +654,7 @@ namespace SpeechStudio
 
 		private void loadAgent()
 		{
-			axAgent.Characters.Load("EnglishCharacterID", ("merlin.acs"));
+			axAgent.Characters.Load("EnglishCharacterID", "merlin.acs");
 			EnglishCharacter = axAgent.Characters["EnglishCharacterID"];
 			EnglishCharacter.LanguageID = 1033;
 			EnglishCharacter.Show(null);
@@ -906,7 +903,6 @@ namespace SpeechStudio
 			{
 				string selectedImageName = listBox.SelectedItem.ToString();
 				DataTable dataTable = imageDataset.Tables["Image"];
-				DataView dataView = new DataView(dataTable);		
 				DataRow dataRow = dataTable.Rows.Find(selectedImageName);	
 			
 				string imageDescription = dataRow["ImageDescription"].ToString();
@@ -943,9 +939,9 @@ namespace SpeechStudio
 				string folderName = "";
 				// Same last-segment rule as the grammar builder, so tab names match spoken folder
 				// names.
-				foreach(string firstStep in dir.Split(Path.DirectorySeparatorChar))
+				foreach(string folder in dir.Split(Path.DirectorySeparatorChar))
 				{
-					folderName = firstStep;
+					folderName = folder;
 				}
 
 				groupPanel.TabPages.Add(new Samar.GroupPanel.TabPage(folderName));
@@ -1249,13 +1245,13 @@ namespace SpeechStudio
 			// read and changed on the window's thread through Invoke, as FileSearch's Search does.
 			this.Invoke(new MethodInvoker(delegate { searchString = searchText.Text.Trim(); }));
 			
-			int roundFirst = 0;
+			int page = 0;
 			int setValue = 0;
 			// Runs up to 100 result pages. A failed fetch returns an empty list, so the loop
 			// continues to the next page.
-			while(roundFirst < 100)
+			while(page < 100)
 			{
-				roundFirst = roundFirst + 1;
+				page = page + 1;
 				
 				this.Invoke(new MethodInvoker(delegate
 				{
@@ -1263,7 +1259,7 @@ namespace SpeechStudio
 					progressBar.Refresh();
 				}));
 				ArrayList images = new ArrayList(); 
-				if(roundFirst == 1)
+				if(page == 1)
 				{
 					images = GetImagesFromGoogle(url + searchString.Replace(" ","+"));
 				}
@@ -1309,7 +1305,7 @@ namespace SpeechStudio
 							using (FileStream outStream = File.Create(fileNameWithFolder))
 							{
 								int c;
-								while ((c = stream.Read(buffer, 0, 0x1000)) > 0)
+								while ((c = stream.Read(buffer, 0, buffer.Length)) > 0)
 								{
 									outStream.Write(buffer, 0, c);
 								}
@@ -1330,7 +1326,6 @@ namespace SpeechStudio
 						this.Invoke(new MethodInvoker(delegate
 						{
 							DataTable dataTable = imageDataset.Tables["Image"];
-							DataView dataView = new DataView(dataTable);
 						
 							DataRow dataRow = dataTable.NewRow();
 							dataRow["ImageName"] = imageName;
@@ -1431,7 +1426,7 @@ namespace SpeechStudio
 
 			foreach (Match match in matches) 
 			{
-				if(match.Groups[1].Value.ToString().IndexOf("/images?") != -1)
+				if(match.Groups[1].Value.IndexOf("/images?") != -1)
 				{
 					String imageLink = "http://images.google.com" + match.Groups[1].Value;
 					urlList.Add(imageLink);
