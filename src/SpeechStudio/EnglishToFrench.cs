@@ -50,7 +50,7 @@ namespace SpeechStudio
 
 		private void InitializeComponent()
 		{
-			ResourceManager value = new ResourceManager(typeof(EnglishToFrench));
+			ResourceManager resources = new ResourceManager(typeof(EnglishToFrench));
 			this.collapsiblePanelBar1 = new CollapsiblePanelBar();
 			this.collapsiblePanel1 = new CollapsiblePanel();
 			this.shutdown = new LinkLabel();
@@ -84,7 +84,7 @@ namespace SpeechStudio
 			this.collapsiblePanel1.Location = new Point(8, 8);
 			this.collapsiblePanel1.MyContainer = null;
 			this.collapsiblePanel1.Name = "collapsiblePanel1";
-			this.collapsiblePanel1.PanelState = (PanelState.Expanded);
+			this.collapsiblePanel1.PanelState = PanelState.Expanded;
 			this.collapsiblePanel1.Size = new Size(192, 100);
 			this.collapsiblePanel1.StartColour = Color.White;
 			this.collapsiblePanel1.TabIndex = 0;
@@ -152,7 +152,7 @@ namespace SpeechStudio
 			this.axAgent1.Enabled = true;
 			this.axAgent1.Location = new Point(576, 80);
 			this.axAgent1.Name = "axAgent1";
-			this.axAgent1.OcxState = ((AxHost.State)value.GetObject("axAgent1.OcxState"));
+			this.axAgent1.OcxState = ((AxHost.State)resources.GetObject("axAgent1.OcxState"));
 			this.axAgent1.Size = new Size(32, 32);
 			this.axAgent1.TabIndex = 13;
 			base.AutoScaleBaseSize = new Size(5, 13);
@@ -166,7 +166,7 @@ namespace SpeechStudio
 			base.Controls.Add(this.label1);
 			base.Controls.Add(this.collapsiblePanelBar1);
 			base.FormBorderStyle = FormBorderStyle.FixedSingle;
-			base.Icon = ((Icon)value.GetObject("$this.Icon"));
+			base.Icon = ((Icon)resources.GetObject("$this.Icon"));
 			base.MaximizeBox = false;
 			base.Name = "EnglishToFrench";
 			base.SizeGripStyle = SizeGripStyle.Hide;
@@ -213,16 +213,14 @@ namespace SpeechStudio
 		/// </summary>
 		private void Reco_Event(int StreamNumber, object StreamPosition, SpeechRecognitionType RecognitionType, ISpeechRecoResult Result)
 		{
-			string text = "";
-			text = Result.PhraseInfo.GetText(0, -1, true);
+			string text = Result.PhraseInfo.GetText(0, -1, true);
 			this.richTextBoxEnglish.Text = text;
-			string value = "exit translator";
 			// This has to run before the exit check, because a failed request sets
 			// noInternetConnection and that closes the window in this same event.
 			this.translate(text);
 			// The match is exact and case-sensitive after trimming. noInternetConnection is never
 			// reset, so after one failure every later result closes the window.
-			if (text.Trim().Equals(value) || this.noInternetConnection)
+			if (text.Trim().Equals("exit translator") || this.noInternetConnection)
 			{
 				// Both characters are loaded at start, so both are unloaded, whether or not the
 				// English one was shown.
@@ -272,15 +270,9 @@ namespace SpeechStudio
 			{
 				// Each word is escaped and followed by '+', so "good day" becomes "good+day+" and
 				// empty input becomes "+".
-				string[] array = convertValue.Split(new char[]
-				{
-					' '
-				});
 				string text = "";
-				string[] array2 = array;
-				for (int i = 0; i < array2.Length; i++)
+				foreach (string word in convertValue.Split(' '))
 				{
-					string word = array2[i];
 					text = text + Uri.EscapeDataString(word) + "+";
 				}
 				string url = "http://translate.google.com/translate_t?text=" + text + "&langpair=en|fr";
@@ -301,11 +293,11 @@ namespace SpeechStudio
 			}
 			catch (Exception)
 			{
-				string text2 = "You need to have a internet connection to access this feature, Good bye";
+				string message = "You need to have a internet connection to access this feature, Good bye";
 				this.FrenchCharacter.Hide(null);
 				this.EnglishCharacter.Show(null);
-				this.EnglishCharacter.Speak(text2, null);
-				Thread.Sleep(text2.Length * 100);
+				this.EnglishCharacter.Speak(message, null);
+				Thread.Sleep(message.Length * 100);
 				this.noInternetConnection = true;
 			}
 		}
@@ -316,23 +308,17 @@ namespace SpeechStudio
 		/// </summary>
 		private void parseTextBox(string output)
 		{
-			string[] array = output.Split(new char[]
+			bool translationFollows = false;
+			foreach (string piece in output.Split('>'))
 			{
-				'>'
-			});
-			bool flag = false;
-			string[] array2 = array;
-			for (int i = 0; i < array2.Length; i++)
-			{
-				string text = array2[i];
-				if (flag)
+				if (translationFollows)
 				{
-					this.FrenchValue = text.Replace("</textarea", "");
+					this.FrenchValue = piece.Replace("</textarea", "");
 					break;
 				}
-				if (text.EndsWith("PHYSICAL"))
+				if (piece.EndsWith("PHYSICAL"))
 				{
-					flag = true;
+					translationFollows = true;
 				}
 			}
 		}

@@ -50,7 +50,7 @@ namespace SpeechStudio
 
 		private void InitializeComponent()
 		{
-			ResourceManager value = new ResourceManager(typeof(EnglishToGerman));
+			ResourceManager resources = new ResourceManager(typeof(EnglishToGerman));
 			this.collapsiblePanelBar1 = new CollapsiblePanelBar();
 			this.collapsiblePanel1 = new CollapsiblePanel();
 			this.shutdown = new LinkLabel();
@@ -84,7 +84,7 @@ namespace SpeechStudio
 			this.collapsiblePanel1.Location = new Point(8, 8);
 			this.collapsiblePanel1.MyContainer = null;
 			this.collapsiblePanel1.Name = "collapsiblePanel1";
-			this.collapsiblePanel1.PanelState = (PanelState.Expanded);
+			this.collapsiblePanel1.PanelState = PanelState.Expanded;
 			this.collapsiblePanel1.Size = new Size(184, 100);
 			this.collapsiblePanel1.StartColour = Color.White;
 			this.collapsiblePanel1.TabIndex = 0;
@@ -111,7 +111,7 @@ namespace SpeechStudio
 			this.axAgent1.Enabled = true;
 			this.axAgent1.Location = new Point(552, 80);
 			this.axAgent1.Name = "axAgent1";
-			this.axAgent1.OcxState = ((AxHost.State)value.GetObject("axAgent1.OcxState"));
+			this.axAgent1.OcxState = ((AxHost.State)resources.GetObject("axAgent1.OcxState"));
 			this.axAgent1.Size = new Size(32, 32);
 			this.axAgent1.TabIndex = 1;
 			this.buttonStop.Font = new Font("Arial", 9f, FontStyle.Bold, GraphicsUnit.Point, 0);
@@ -166,7 +166,7 @@ namespace SpeechStudio
 			base.Controls.Add(this.axAgent1);
 			base.Controls.Add(this.collapsiblePanelBar1);
 			base.FormBorderStyle = FormBorderStyle.FixedSingle;
-			base.Icon = ((Icon)value.GetObject("$this.Icon"));
+			base.Icon = ((Icon)resources.GetObject("$this.Icon"));
 			base.MaximizeBox = false;
 			base.Name = "EnglishToGerman";
 			base.SizeGripStyle = SizeGripStyle.Hide;
@@ -197,14 +197,12 @@ namespace SpeechStudio
 		/// </summary>
 		private void Reco_Event(int StreamNumber, object StreamPosition, SpeechRecognitionType RecognitionType, ISpeechRecoResult Result)
 		{
-			string text = "";
-			text = Result.PhraseInfo.GetText(0, -1, true);
+			string text = Result.PhraseInfo.GetText(0, -1, true);
 			this.richTextBoxEnglish.Text = text;
-			string value = "exit translator";
 			this.translate(text);
 			// Matches "exit translator" exactly after trimming, case-sensitive. A single failed
 			// request keeps the window closing on every result, since the flag is never cleared.
-			if (text.Trim().Equals(value) || this.noInternetConnection)
+			if (text.Trim().Equals("exit translator") || this.noInternetConnection)
 			{
 				// Both characters are loaded at start, so both are unloaded, whether or not the
 				// English one was shown.
@@ -253,15 +251,9 @@ namespace SpeechStudio
 		{
 			try
 			{
-				string[] array = convertValue.Split(new char[]
-				{
-					' '
-				});
 				string text = "";
-				string[] array2 = array;
-				for (int i = 0; i < array2.Length; i++)
+				foreach (string word in convertValue.Split(' '))
 				{
-					string word = array2[i];
 					// Words are escaped and joined with a trailing '+', e.g. "thank you" gives
 					// "thank+you+".
 					text = text + Uri.EscapeDataString(word) + "+";
@@ -284,13 +276,13 @@ namespace SpeechStudio
 			}
 			catch (Exception)
 			{
-				string text2 = "You need to have a internet connection to access this feature, Good bye";
+				string message = "You need to have a internet connection to access this feature, Good bye";
 				// The German character is hidden and the English one speaks the notice before the
 				// flag is set.
 				this.GermanCharacter.Hide(null);
 				this.EnglishCharacter.Show(null);
-				this.EnglishCharacter.Speak(text2, null);
-				Thread.Sleep(text2.Length * 100);
+				this.EnglishCharacter.Speak(message, null);
+				Thread.Sleep(message.Length * 100);
 				this.noInternetConnection = true;
 			}
 		}
@@ -301,23 +293,17 @@ namespace SpeechStudio
 		/// </summary>
 		private void parseTextBox(string output)
 		{
-			string[] array = output.Split(new char[]
+			bool translationFollows = false;
+			foreach (string piece in output.Split('>'))
 			{
-				'>'
-			});
-			bool flag = false;
-			string[] array2 = array;
-			for (int i = 0; i < array2.Length; i++)
-			{
-				string text = array2[i];
-				if (flag)
+				if (translationFollows)
 				{
-					this.GermanValue = text.Replace("</textarea", "");
+					this.GermanValue = piece.Replace("</textarea", "");
 					break;
 				}
-				if (text.EndsWith("PHYSICAL"))
+				if (piece.EndsWith("PHYSICAL"))
 				{
-					flag = true;
+					translationFollows = true;
 				}
 			}
 		}
